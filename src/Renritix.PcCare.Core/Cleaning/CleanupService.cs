@@ -116,7 +116,7 @@ public sealed class CleanupService
                 // Delete whatever is still left at the item's path, in place.
                 TryDeleteContents(item);
 
-                if (item.Category == CleanupCategory.Temporary && item.IsDirectory)
+                if (item.Category == ScanCategory.TemporaryFiles && item.IsDirectory)
                 {
                     int pending = PendingFileDelete.ScheduleLeftovers(item.Path);
                     if (pending > 0)

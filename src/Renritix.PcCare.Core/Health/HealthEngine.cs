@@ -23,7 +23,7 @@ public sealed class HealthEngine
         int score = 100;
         int junkPenalty = (int)Math.Clamp(((junk?.TotalBytes ?? 0L) / (1024.0 * 1024 * 1024)) * 0.9, 0, 30);
         score -= junkPenalty;
-        int startupPenalty = Math.Clamp(startup.Count(s => s.IsEnabled && s.Impact is StartupImpact.High or StartupImpact.Moderate) * 4, 0, 15);
+        int startupPenalty = Math.Clamp(startup.Count(s => s.IsEnabled && s.Impact is StartupImpact.High or StartupImpact.Medium) * 4, 0, 15);
         score -= startupPenalty;
 
         int fullnessPenalty = 0;
@@ -70,7 +70,7 @@ public sealed class HealthEngine
             });
         }
 
-        int highStartup = startup.Count(s => s.IsEnabled && s.Impact is StartupImpact.High or StartupImpact.Moderate);
+        int highStartup = startup.Count(s => s.IsEnabled && s.Impact is StartupImpact.High or StartupImpact.Medium);
         if (highStartup > 0)
         {
             issues.Add(new HealthIssue
@@ -281,9 +281,9 @@ public sealed class HealthEngine
                 Name = T("cat.drivers"),
                 Status = bad.Count == 0 ? HealthStatus.Good : HealthStatus.Issue,
                 Detail = bad.Count == 0
-                    ? T("")
+                    ? T("chk.drvOk")
                     : F("chk.drvBad", NumberText.F0(bad.Count)),
-                RecommendedAction = bad.Count == 0 ? null : T(""),
+                RecommendedAction = bad.Count == 0 ? null : T("chk.drvAct"),
                 CanRepair = false
             };
         }
@@ -329,7 +329,7 @@ public sealed class HealthEngine
         string cbsLog = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Windows), "Logs", "CBS", "CBS.log");
         if (!File.Exists(cbsLog))
         {
-            return new SystemCheck { Id = "system-files", Name = T("cat.sysfiles"), Status = HealthStatus.Unknown, Detail = T(""), RecommendedAction = T(""), CanRepair = false };
+            return new SystemCheck { Id = "system-files", Name = T("cat.sysfiles"), Status = HealthStatus.Unknown, Detail = T("chk.sfcNone"), RecommendedAction = T("chk.sfcRun"), CanRepair = false };
         }
 
         try
@@ -350,7 +350,7 @@ public sealed class HealthEngine
             }
             if (tail.Contains("did not find any integrity violations", StringComparison.OrdinalIgnoreCase))
             {
-                return new SystemCheck { Id = "system-files", Name = T("cat.sysfiles"), Status = HealthStatus.Good, Detail = T(""), CanRepair = false };
+                return new SystemCheck { Id = "system-files", Name = T("cat.sysfiles"), Status = HealthStatus.Good, Detail = T("chk.sfcGood"), CanRepair = false };
             }
         }
         catch (Exception ex)
@@ -358,7 +358,7 @@ public sealed class HealthEngine
             Serilog.Log.Debug(ex, "CBS log parse failed");
         }
 
-        return new SystemCheck { Id = "system-files", Name = T("cat.sysfiles"), Status = HealthStatus.Unknown, Detail = T(""), RecommendedAction = T(""), CanRepair = false };
+        return new SystemCheck { Id = "system-files", Name = T("cat.sysfiles"), Status = HealthStatus.Unknown, Detail = T("chk.sfcHint"), RecommendedAction = T("chk.sfcRun"), CanRepair = false };
     }
 
     private static SystemCheck SecurityCheck()
@@ -375,7 +375,7 @@ public sealed class HealthEngine
                     Id = "windows-security",
                     Name = T("cat.winsec"),
                     Status = enabled ? HealthStatus.Good : HealthStatus.Warning,
-                    Detail = enabled ? T("") : T(""),
+                    Detail = enabled ? T("chk.rtpOn") : T("chk.rtpOff"),
                     CanRepair = false
                 };
             }

@@ -12,7 +12,7 @@ public static class RepairCatalog
 {
     public static IReadOnlyList<RepairAction> Actions =>
     [
-        new() { Id = "sfc-verify", Title = CoreLoc.T("rp.sfc"), Explanation = CoreLoc.T("rp.sfcD"), RunLabel = CoreLoc.T("rp.scan"), NeedsAdmin = true, Kind = "job", Payload = "sfc-verify" },
+        new() { Id = "sfc-verify", Title = CoreLoc.T("rp.sfcScan"), Explanation = CoreLoc.T("rp.sfcScanD"), RunLabel = CoreLoc.T("rp.scan"), NeedsAdmin = true, Kind = "job", Payload = "sfc-verify" },
         new() { Id = "sfc-repair", Title = CoreLoc.T("rp.sfcFix"), Explanation = CoreLoc.T("rp.sfcFixD"), RunLabel = CoreLoc.T("rp.repair"), NeedsAdmin = true, Kind = "job", Payload = "sfc-repair" },
         new() { Id = "dism-check", Title = CoreLoc.T("rp.dismCheck"), Explanation = CoreLoc.T("rp.dismCheckD"), RunLabel = CoreLoc.T("rp.check"), NeedsAdmin = true, Kind = "job", Payload = "dism-check" },
         new() { Id = "dism-scan", Title = CoreLoc.T("rp.dismScan"), Explanation = CoreLoc.T("rp.dismScanD"), RunLabel = CoreLoc.T("rp.scan"), NeedsAdmin = true, Kind = "job", Payload = "dism-scan" },

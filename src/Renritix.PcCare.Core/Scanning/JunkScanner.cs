@@ -266,8 +266,8 @@ public sealed class JunkScanner
 
         yield return new ScanTarget(CoreLoc.T("junk.d3d"), Path.Combine(local, "D3DSCache"),
             CoreLoc.T("junk.d3dR"));
-        yield return new ScanTarget(CoreLoc.T("junk.nvdx"), Path.Combine(local, "NVIDIA", "DXCache"), CoreLoc.T(""));
-        yield return new ScanTarget(CoreLoc.T("junk.nvgl"), Path.Combine(local, "NVIDIA", "GLCache"), CoreLoc.T(""));
+        yield return new ScanTarget(CoreLoc.T("junk.nvdx"), Path.Combine(local, "NVIDIA", "DXCache"), CoreLoc.T("junk.nvdxR"));
+        yield return new ScanTarget(CoreLoc.T("junk.nvgl"), Path.Combine(local, "NVIDIA", "GLCache"), CoreLoc.T("junk.nvglR"));
         yield return new ScanTarget(CoreLoc.T("junk.discord"), Path.Combine(local, "Discord", "Cache"), CoreLoc.T("junk.discordR"));
         yield return new ScanTarget(CoreLoc.T("junk.teams"), Path.Combine(local, "Microsoft", "Teams", "Cache"), CoreLoc.T("junk.teamsR"));
         yield return new ScanTarget(CoreLoc.T("junk.vscode"), Path.Combine(local, "Microsoft", "VSCode", "Cache"), CoreLoc.T("junk.vscodeR"));
