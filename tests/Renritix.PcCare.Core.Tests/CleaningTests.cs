@@ -80,6 +80,35 @@ public class CleaningTests
     }
 
     [Fact]
+    public async Task CancelledCleanupKeepsTheManifestOfWhatItAlreadyMoved()
+    {
+        UseMachine("{}");
+        string temp = FreshTemp();
+        CleanableItem[] items = new[] { "a.log", "b.log", "c.log" }.Select(name =>
+        {
+            WriteFile(Path.Combine(temp, name), 100);
+            return new CleanableItem { Id = name, Category = ScanCategory.Logs, Safety = SafetyClass.Safe, DisplayName = name, Path = Path.Combine(temp, name), Reason = "", SizeBytes = 100, IsDirectory = false };
+        }).ToArray();
+        using var cancel = new CancellationTokenSource();
+        var cancelOnSecondItem = new CallbackProgress(message => { if (message == "Cleaning b.log") cancel.Cancel(); });
+        string quarantineRoot = Path.Combine(Support.AppPaths.Root, "Quarantine");
+        var runsBefore = Directory.Exists(quarantineRoot) ? Directory.GetDirectories(quarantineRoot) : [];
+
+        await Assert.ThrowsAnyAsync<OperationCanceledException>(() =>
+            new CleanupService(new QuarantineService(), new RestorePointService()).CleanAsync(new CleanupRequest { Items = items }, cancelOnSecondItem, cancel.Token));
+
+        string run = Assert.Single(Directory.GetDirectories(quarantineRoot).Except(runsBefore));
+        var manifest = JsonSerializer.Deserialize<QuarantineManifest>(File.ReadAllText(Path.Combine(run, "manifest.json")))!;
+        Assert.Equal([items[0].Path, items[1].Path], manifest.Entries.Select(e => e.OriginalPath));
+        Assert.True(File.Exists(items[2].Path));
+    }
+
+    private sealed class CallbackProgress(Action<string> report) : IProgress<string>
+    {
+        public void Report(string value) => report(value);
+    }
+
+    [Fact]
     public async Task RecycleBinIsReportedByTheScanAndEmptiedByTheCleanup()
     {
         UseMachine("{}");

@@ -55,6 +55,11 @@ public sealed class CleanupService
 
         foreach (var item in request.Items)
         {
+            if (cancellationToken.IsCancellationRequested && quarantine is not null)
+            {
+                // Keep the restore record of what was already moved before giving up.
+                _quarantine.WriteManifest(quarantine, manifest);
+            }
             cancellationToken.ThrowIfCancellationRequested();
 
             // Re-validate at execution time; selections are never trusted blindly.
@@ -151,9 +156,9 @@ public sealed class CleanupService
             }
         }
 
-        if (quarantine is not null)
+        if (quarantine is not null && !_quarantine.WriteManifest(quarantine, manifest))
         {
-            _quarantine.WriteManifest(quarantine, manifest);
+            errors.Add(CoreLoc.T("cln.manifestFail"));
         }
 
         var finished = DateTimeOffset.Now;

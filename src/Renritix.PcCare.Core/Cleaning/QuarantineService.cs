@@ -45,16 +45,19 @@ public sealed class QuarantineService
         return null;
     }
 
-    public void WriteManifest(string runFolder, QuarantineManifest manifest)
+    /// <summary>Writes the run's manifest.json; false when it could not be written.</summary>
+    public bool WriteManifest(string runFolder, QuarantineManifest manifest)
     {
         try
         {
             File.WriteAllText(Path.Combine(runFolder, "manifest.json"),
                 JsonSerializer.Serialize(manifest, new JsonSerializerOptions { WriteIndented = true }));
+            return true;
         }
         catch (Exception ex)
         {
             Log.Warning(ex, "Could not write the quarantine manifest in {Folder}", runFolder);
+            return false;
         }
     }
 

@@ -41,6 +41,10 @@ public sealed class DiskHealthService
 
             return disks;
         }
+        catch (OperationCanceledException)
+        {
+            throw;
+        }
         catch (Exception ex)
         {
             Log.Debug(ex, "Storage provider query failed, falling back to Win32_DiskDrive");

@@ -158,6 +158,10 @@ public static class WindowsUpdateDrivers
 
             return offers;
         }
+        catch (OperationCanceledException)
+        {
+            throw;
+        }
         catch (Exception exception)
         {
             Log.Warning(exception, "Windows Update driver search failed");

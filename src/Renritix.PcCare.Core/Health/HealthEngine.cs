@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Management;
 using Renritix.PcCare.Core.Localization;
@@ -237,7 +238,7 @@ public sealed class HealthEngine
                 .Select(o =>
                 {
                     string? installed = o["InstalledOn"]?.ToString();
-                    DateTime.TryParse(installed, out DateTime dt);
+                    DateTime.TryParse(installed, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime dt);
                     return (Installed: installed, When: dt);
                 })
                 .Where(x => !string.IsNullOrWhiteSpace(x.Installed))
@@ -299,7 +300,8 @@ public sealed class HealthEngine
         try
         {
             using var searcher = new ManagementObjectSearcher("SELECT Status, DeviceID FROM Win32_DiskDrive");
-            foreach (ManagementObject disk in searcher.Get())
+            using var disks = searcher.Get();
+            foreach (ManagementObject disk in disks)
             {
                 string? status = disk["Status"]?.ToString() ?? "Unknown";
                 if (!status.Equals("OK", StringComparison.OrdinalIgnoreCase))

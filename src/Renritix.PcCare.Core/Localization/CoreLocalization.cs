@@ -579,6 +579,7 @@ public static class CoreLoc
             ["cln.pending"] = new[] { "{0}: {1} locked files will be removed after restart.", "{0} : {1} fichiers verrouillés seront supprimés après le redémarrage.", "{0}: {1} archivos bloqueados se eliminarán tras reiniciar.", "{0}: {1} fichye bloke ap efase apre redemaraj." },
             ["cln.partial"] = new[] { "{0}: some files are still in use.", "{0} : certains fichiers sont encore utilisés.", "{0}: algunos archivos siguen en uso.", "{0}: gen kèk fichye k ap toujou itilize." },
             ["cln.inUse"] = new[] { "Could not clean {0} — files are in use.", "Impossible de nettoyer {0} — fichiers en cours d’utilisation.", "No se pudo limpiar {0}: archivos en uso.", "Pa t ka netwaye {0} — fichye yo ap itilize." },
+            ["cln.manifestFail"] = new[] { "Could not write the quarantine manifest; this cleanup cannot be restored.", "Impossible d’écrire le manifeste de quarantaine ; ce nettoyage ne pourra pas être restauré.", "No se pudo escribir el manifiesto de cuarentena; esta limpieza no se podrá restaurar.", "Pa t ka ekri manifès karantèn nan; netwayaj sa a p ap ka restore." },
 
             // Duplicate scanner progress
             ["dup.indexing"] = new[] { "Indexing {0}", "Indexation de {0}", "Indexando {0}", "N ap endekse {0}" },

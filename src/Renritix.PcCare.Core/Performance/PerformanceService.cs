@@ -16,6 +16,7 @@ public sealed class PerformanceService : IDisposable
     private PerformanceCounter? _ramAvailable;
     private PerformanceCounter? _disk;
     private string? _gpuCategory;
+    private readonly Dictionary<string, PerformanceCounter> _gpuCounters = new();
     private long _totalRamBytes;
     private bool _primed;
 
@@ -61,6 +62,7 @@ public sealed class PerformanceService : IDisposable
         catch (Exception ex) { Serilog.Log.Debug(ex, "Total RAM query failed"); }
         _ = Read(() => _cpu!.NextValue());
         _ = Read(() => _disk!.NextValue());
+        _ = SampleGpu();
         Thread.Sleep(200);
     }
 
@@ -77,7 +79,11 @@ public sealed class PerformanceService : IDisposable
             double total = 0;
             foreach (var instance in instances)
             {
-                using var counter = new PerformanceCounter("GPU Engine", "Utilization Percentage", instance, readOnly: true);
+                // Kept between samples: a rate counter's first read is always zero.
+                if (!_gpuCounters.TryGetValue(instance, out var counter))
+                {
+                    counter = _gpuCounters[instance] = new PerformanceCounter("GPU Engine", "Utilization Percentage", instance, readOnly: true);
+                }
                 total += counter.NextValue();
             }
             return Math.Clamp(total, 0, 100);
@@ -114,5 +120,6 @@ public sealed class PerformanceService : IDisposable
         _cpu?.Dispose();
         _ramAvailable?.Dispose();
         _disk?.Dispose();
+        foreach (var counter in _gpuCounters.Values) counter.Dispose();
     }
 }

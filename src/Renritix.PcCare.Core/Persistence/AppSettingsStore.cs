@@ -80,7 +80,7 @@ public static class ExclusionFilter
     {
         string trimmed = path.TrimEnd(Path.DirectorySeparatorChar);
         return exclusions.Any(e =>
-            trimmed.Equals(e, StringComparison.OrdinalIgnoreCase) ||
+            trimmed.Equals(e.TrimEnd(Path.DirectorySeparatorChar), StringComparison.OrdinalIgnoreCase) ||
             trimmed.StartsWith(e.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase));
     }
 }

@@ -49,20 +49,20 @@ public sealed class PrivacyScanner
             {
                 continue; // only real user profiles
             }
-            Add(items, browser, CoreLoc.T("priv.cache"), Path.Combine(profile, "Cache"), SafetyClass.Safe, CoreLoc.T("priv.cacheNote"));
-            Add(items, browser, CoreLoc.T("priv.cookies"), Path.Combine(profile, "Network", "Cookies"), SafetyClass.Caution, CoreLoc.T("priv.cookieNote"));
-            Add(items, browser, CoreLoc.T("priv.history"), Path.Combine(profile, "History"), SafetyClass.Safe, CoreLoc.T("priv.histNote"));
+            Add(items, browser, CoreLoc.T("priv.cache"), Path.Combine(profile, "Cache"), SafetyClass.Safe, CoreLoc.T("priv.cacheNote"), cancellationToken);
+            Add(items, browser, CoreLoc.T("priv.cookies"), Path.Combine(profile, "Network", "Cookies"), SafetyClass.Caution, CoreLoc.T("priv.cookieNote"), cancellationToken);
+            Add(items, browser, CoreLoc.T("priv.history"), Path.Combine(profile, "History"), SafetyClass.Safe, CoreLoc.T("priv.histNote"), cancellationToken);
             // Downloads live inside the History DB alongside visits.
-            Add(items, browser, CoreLoc.T("priv.downloads"), Path.Combine(profile, "History"), SafetyClass.Safe, CoreLoc.T("priv.dlNote"));
+            Add(items, browser, CoreLoc.T("priv.downloads"), Path.Combine(profile, "History"), SafetyClass.Safe, CoreLoc.T("priv.dlNote"), cancellationToken);
         }
     }
 
     private static void AddOpera(List<PrivacyTarget> items, string browser, string roamingRoot, string localRoot, CancellationToken cancellationToken)
     {
         cancellationToken.ThrowIfCancellationRequested();
-        Add(items, browser, CoreLoc.T("priv.cache"), Path.Combine(localRoot, "Cache"), SafetyClass.Safe, CoreLoc.T("priv.cacheNote"));
-        Add(items, browser, CoreLoc.T("priv.cookies"), Path.Combine(roamingRoot, "Cookies"), SafetyClass.Caution, CoreLoc.T("priv.cookieNote"));
-        Add(items, browser, CoreLoc.T("priv.history"), Path.Combine(roamingRoot, "History"), SafetyClass.Safe, CoreLoc.T("priv.histNote"));
+        Add(items, browser, CoreLoc.T("priv.cache"), Path.Combine(localRoot, "Cache"), SafetyClass.Safe, CoreLoc.T("priv.cacheNote"), cancellationToken);
+        Add(items, browser, CoreLoc.T("priv.cookies"), Path.Combine(roamingRoot, "Cookies"), SafetyClass.Caution, CoreLoc.T("priv.cookieNote"), cancellationToken);
+        Add(items, browser, CoreLoc.T("priv.history"), Path.Combine(roamingRoot, "History"), SafetyClass.Safe, CoreLoc.T("priv.histNote"), cancellationToken);
     }
 
     private static void AddFirefox(List<PrivacyTarget> items, string profiles, CancellationToken cancellationToken)
@@ -71,8 +71,8 @@ public sealed class PrivacyScanner
         foreach (string profile in Directory.GetDirectories(profiles))
         {
             cancellationToken.ThrowIfCancellationRequested();
-            Add(items, "Firefox", CoreLoc.T("priv.cache"), Path.Combine(profile, "cache2"), SafetyClass.Safe, CoreLoc.T("priv.ffCache"));
-            Add(items, "Firefox", CoreLoc.T("priv.cookies"), Path.Combine(profile, "cookies.sqlite"), SafetyClass.Caution, CoreLoc.T("priv.ffCookie"));
+            Add(items, "Firefox", CoreLoc.T("priv.cache"), Path.Combine(profile, "cache2"), SafetyClass.Safe, CoreLoc.T("priv.ffCache"), cancellationToken);
+            Add(items, "Firefox", CoreLoc.T("priv.cookies"), Path.Combine(profile, "cookies.sqlite"), SafetyClass.Caution, CoreLoc.T("priv.ffCookie"), cancellationToken);
             items.Add(new PrivacyTarget
             {
                 Id = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(profile + "|history"))).Substring(0, 12),
@@ -87,7 +87,7 @@ public sealed class PrivacyScanner
         }
     }
 
-    private static void Add(List<PrivacyTarget> items, string browser, string kind, string path, SafetyClass safety, string note)
+    private static void Add(List<PrivacyTarget> items, string browser, string kind, string path, SafetyClass safety, string note, CancellationToken cancellationToken)
     {
         if (ClassificationEngine.ClassifyPath(path) == SafetyClass.DoNotTouch)
         {
@@ -97,7 +97,7 @@ public sealed class PrivacyScanner
         if (!File.Exists(path) && !Directory.Exists(path)) return;
         FolderFootprint size = File.Exists(path)
             ? new FolderFootprint(new FileInfo(path).Length, 1)
-            : FileTreeWalker.Measure(path, CancellationToken.None, 500_000);
+            : FileTreeWalker.Measure(path, cancellationToken, 500_000);
 
         string id = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(path + "|" + kind))).Substring(0, 12);
         items.Add(new PrivacyTarget

@@ -47,7 +47,7 @@ public sealed class WindowsUpdateService
                     drivers++;
                 }
 
-                if (!(bool)update.IsMandatory && type != 2)
+                if ((bool)update.BrowseOnly && type != 2)
                 {
                     optional++;
                 }
@@ -59,7 +59,7 @@ public sealed class WindowsUpdateService
                 PendingTotal = total,
                 PendingDrivers = drivers,
                 PendingOptional = optional,
-                LastChecked = (DateTime?)lastSearch ?? DateTime.Now,
+                LastChecked = DateTime.Now,
                 PendingTitles = titles.Take(8).ToList()
             };
         }
