@@ -27,7 +27,6 @@ public sealed class WindowsUpdateService
 
             dynamic session = Activator.CreateInstance(sessionType)!;
             var searcher = session.CreateUpdateSearcher();
-            var lastSearch = LastHistoryDate(searcher);
             cancellationToken.ThrowIfCancellationRequested();
 
             var result = searcher.Search("IsInstalled=0 and IsHidden=0");
@@ -75,28 +74,5 @@ public sealed class WindowsUpdateService
                 Error = "Windows Update could not be reached. It may be disabled or busy. " + ex.Message
             };
         }
-    }
-
-    private static DateTime? LastHistoryDate(dynamic searcher)
-    {
-        try
-        {
-            if ((int)searcher.GetTotalHistoryCount() <= 0)
-            {
-                return null;
-            }
-
-            var history = searcher.QueryHistory(0, 1);
-            foreach (var item in history)
-            {
-                return (DateTime)item.Date;
-            }
-        }
-        catch (Exception ex)
-        {
-            Log.Debug(ex, "WU history read failed");
-        }
-
-        return null;
     }
 }
