@@ -66,7 +66,7 @@ public sealed class HealthEngine
             {
                 Category = T("cat.storage"),
                 Severity = junk.TotalBytes > 5L * 1024 * 1024 * 1024 ? HealthStatus.Issue : HealthStatus.Warning,
-                Text = F("iss.junk", new object[] { ByteFormatter.ToSize(junk.TotalBytes) }),
+                Text = F("iss.junk", ByteFormatter.ToSize(junk.TotalBytes)),
                 Target = AppSection.Cleaner
             });
         }
@@ -92,7 +92,7 @@ public sealed class HealthEngine
                 {
                     Category = T("cat.storage"),
                     Severity = usedFraction > 0.9 ? HealthStatus.Issue : HealthStatus.Warning,
-                    Text = F("iss.driveFull", new object[] { storage.Root, (int)(usedFraction * 100) }),
+                    Text = F("iss.driveFull", storage.Root, (int)(usedFraction * 100)),
                     Target = AppSection.Storage
                 });
             }
@@ -253,7 +253,7 @@ public sealed class HealthEngine
                 Status = HealthStatus.Good,
                 Detail = string.IsNullOrWhiteSpace(latestHotfix)
                     ? T("chk.wuOk")
-                    : F("chk.wuLast", new object[] { latestHotfix! }),
+                    : F("chk.wuLast", latestHotfix),
                 CanRepair = false
             };
         }
@@ -303,7 +303,7 @@ public sealed class HealthEngine
             using var disks = searcher.Get();
             foreach (ManagementObject disk in disks)
             {
-                string? status = disk["Status"]?.ToString() ?? "Unknown";
+                string status = disk["Status"]?.ToString() ?? "Unknown";
                 if (!status.Equals("OK", StringComparison.OrdinalIgnoreCase))
                 {
                     return new SystemCheck
