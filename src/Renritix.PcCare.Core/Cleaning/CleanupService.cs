@@ -84,7 +84,7 @@ public sealed class CleanupService
                 if (item.Id == "recycle-bin")
                 {
                     // The Recycle Bin is emptied directly (it is not a file path).
-                    long bytesInBin = RecycleBinApi.Query().Item1;
+                    long bytesInBin = RecycleBinApi.Query().SizeBytes;
                     if (RecycleBinApi.Empty())
                     {
                         cleaned++;

@@ -24,7 +24,7 @@ public static class RecycleBinApi
     private static extern int SHEmptyRecycleBin(IntPtr hwnd, string? rootPath, uint flags);
 
     /// <summary>Bytes and item count in the Recycle Bin; (0, 0) when the shell reports a failure.</summary>
-    public static (long, long) Query()
+    public static (long SizeBytes, long ItemCount) Query()
     {
         var info = new SHQUERYRBINFO { cbSize = Marshal.SizeOf<SHQUERYRBINFO>() };
         return SHQueryRecycleBin(null, ref info) >= 0 ? (info.i64Size, info.i64NumItems) : (0, 0);
