@@ -129,12 +129,11 @@ public sealed class DiskHealthService
             {
                 foreach (ManagementObject row in rows)
                 {
-                    var partition = row["Antecedent"]?.ToString() ?? "";
-                    var volume = ExtractQuoted(row["Dependent"]?.ToString() ?? "");
-                    var letter = ExtractQuoted(partition);
-                    if (!string.IsNullOrEmpty(volume) && !string.IsNullOrEmpty(letter))
+                    var partition = ExtractQuoted(row["Antecedent"]?.ToString() ?? "");
+                    var letter = ExtractQuoted(row["Dependent"]?.ToString() ?? "");
+                    if (!string.IsNullOrEmpty(letter) && !string.IsNullOrEmpty(partition))
                     {
-                        partitionToLetter[letter] = volume;
+                        partitionToLetter[partition] = letter;
                     }
                 }
             }
