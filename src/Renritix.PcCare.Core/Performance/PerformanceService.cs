@@ -75,6 +75,12 @@ public sealed class PerformanceService : IDisposable
                 .Where(n => n.Contains("engtype_3D", StringComparison.OrdinalIgnoreCase))
                 .Take(32)
                 .ToArray();
+            // Instances are per process: drop the counters of those that are gone.
+            foreach (var gone in _gpuCounters.Keys.Except(instances).ToList())
+            {
+                _gpuCounters[gone].Dispose();
+                _gpuCounters.Remove(gone);
+            }
             if (instances.Length == 0) return null;
             double total = 0;
             foreach (var instance in instances)
